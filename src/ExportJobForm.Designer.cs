@@ -159,7 +159,6 @@ namespace DORVERIO.Internal
             this.Controls.Add(this.okButton);
             this.Controls.Add(this.cancelButton);
             this.Name = "ExportJobForm";
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "Export MBS files";
             this.ResumeLayout(false);
             this.PerformLayout();

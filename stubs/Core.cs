@@ -273,7 +273,8 @@ namespace MBD.Services
             FileNode root = new FileNode(job.JobNumber + "_R" + job.Revision, true);
             foreach (JobBuilding jobBuilding in job.Buildings)
             {
-                FileNode buildingFolder = new FileNode(jobBuilding.GetComputedDisplayName(), true);
+                // Inch marks are left out of the folder name: Windows allows no '"' in a file name.
+                FileNode buildingFolder = new FileNode(jobBuilding.GetComputedDisplayName().Replace("\"", ""), true);
                 JobBuildingVendorPrices vendorPrices = jobBuilding.GetVendorPrices(job.CurrentVendor);
                 FileNode designDirectory = vendorPrices != null && vendorPrices.DesignDirectory != null ?
                     vendorPrices.DesignDirectory : jobBuilding.DesignDirectory;

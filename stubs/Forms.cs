@@ -36,7 +36,6 @@ namespace MBD.Forms
             ClientSize = new Size(320, 50);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             ControlBox = false;
-            StartPosition = FormStartPosition.CenterParent;
             Controls.Add(new ProgressBar { Style = ProgressBarStyle.Marquee, Bounds = new Rectangle(12, 14, 296, 22) });
         }
 
@@ -57,6 +56,7 @@ namespace MBD.Forms
             ClientSize = new Size(500, 500);
             TreeView treeView = new TreeView { Dock = DockStyle.Fill };
             AddNodes(treeView.Nodes, fileNodes);
+            treeView.ExpandAll();
             Controls.Add(treeView);
         }
 
@@ -157,13 +157,12 @@ namespace MBD.Forms
     {
         private readonly TextBox doorsCostTextBox;
         private readonly TextBox trueEngineeringCostTextBox;
-        private readonly TableLayoutPanel table = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, AutoScroll = true };
+        private int nextFieldTop = 12;
 
         public BomSheetEditor(Job job, decimal quotedPrice, decimal materialsCost, decimal buildingFreight,
             decimal insulation, decimal insulationFreight, decimal customerEngineering, decimal tax)
         {
             Text = "Edit BOM sheet";
-            ClientSize = new Size(420, 330);
             AddField("Quoted price", quotedPrice.ToString("#,##0.00"), true);
             AddField("Building BOM", materialsCost.ToString("#,##0.00"), true);
             AddField("Building freight", buildingFreight.ToString("#,##0.00"), true);
@@ -174,15 +173,13 @@ namespace MBD.Forms
             doorsCostTextBox = AddField("Doors cost", job.BomSheet == null ? "" : job.BomSheet.DoorsCost.ToString(), false);
             trueEngineeringCostTextBox = AddField("True engineering cost", job.BomSheet == null ? "" : job.BomSheet.TrueEngineeringCost.ToString(), false);
 
-            Button okButton = new Button { Text = "OK", DialogResult = DialogResult.OK };
-            Button cancelButton = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
-            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 34, FlowDirection = FlowDirection.RightToLeft };
-            buttons.Controls.Add(cancelButton);
-            buttons.Controls.Add(okButton);
+            Button okButton = new Button { Text = "OK", DialogResult = DialogResult.OK, Bounds = new Rectangle(194, nextFieldTop + 8, 75, 23) };
+            Button cancelButton = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Bounds = new Rectangle(275, nextFieldTop + 8, 75, 23) };
+            Controls.Add(okButton);
+            Controls.Add(cancelButton);
             AcceptButton = okButton;
             CancelButton = cancelButton;
-            Controls.Add(table);
-            Controls.Add(buttons);
+            ClientSize = new Size(362, nextFieldTop + 43);
         }
 
         public bool HasNonEmptyValues
@@ -203,9 +200,10 @@ namespace MBD.Forms
 
         private TextBox AddField(string label, string value, bool readOnly)
         {
-            TextBox textBox = new TextBox { Name = label, Text = value, ReadOnly = readOnly, Width = 180 };
-            table.Controls.Add(new Label { Text = label, AutoSize = true, Anchor = AnchorStyles.Left });
-            table.Controls.Add(textBox);
+            TextBox textBox = new TextBox { Name = label, Text = value, ReadOnly = readOnly, Bounds = new Rectangle(170, nextFieldTop, 180, 20) };
+            Controls.Add(new Label { Text = label, Bounds = new Rectangle(12, nextFieldTop + 3, 155, 20) });
+            Controls.Add(textBox);
+            nextFieldTop += 26;
             return textBox;
         }
     }
@@ -261,7 +259,7 @@ namespace MBD.Forms
         }
 
         /// <summary>
-        /// Shows the file's text.
+        /// Shows the file's text; Save writes the file where the user chooses.
         /// </summary>
         public static void OpenFileNode(FileNode fileNode)
         {
@@ -269,6 +267,14 @@ namespace MBD.Forms
             {
                 form.RichTextBox.Text = Encoding.UTF8.GetString(fileNode.Contents);
                 form.RichTextBox.ReadOnly = true;
+                form.SaveToFileRequested += delegate
+                {
+                    using (SaveFileDialog saveFileDialog = new SaveFileDialog { FileName = fileNode.Name })
+                    {
+                        if (saveFileDialog.ShowDialog() == DialogResult.OK)
+                            fileNode.SaveToFile(saveFileDialog.FileName);
+                    }
+                };
                 form.ShowDialog();
             }
         }
