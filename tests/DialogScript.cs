@@ -82,6 +82,17 @@ namespace DORVERIO.Internal.Tests
             return output.ToString();
         }
 
+        /// <summary>
+        /// The example host's window, made on the tests' WinForms thread: Mono marshals every
+        /// WinForms synchronization context through the thread that first made a control.
+        /// </summary>
+        public static JobQuoteForm Window(params string[] args)
+        {
+            JobQuoteForm window = null;
+            UiThread().Invoke((MethodInvoker)delegate { window = Program.CreateWindow(args); });
+            return window;
+        }
+
         private static Form TopForm()
         {
             for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
@@ -99,6 +110,7 @@ namespace DORVERIO.Internal.Tests
                 ManualResetEvent ready = new ManualResetEvent(false);
                 Thread thread = new Thread(delegate ()
                 {
+                    SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
                     Control control = new Control();
                     control.CreateControl();
                     uiThread = control;

@@ -14,7 +14,7 @@ namespace DORVERIO.Internal.Tests
         [Fact]
         public void OnlyAnAdministratorOfTheRootCompanyGetsTheDorverioCommands()
         {
-            JobQuoteForm administratorWindow = Program.CreateWindow(new string[0]);
+            JobQuoteForm administratorWindow = DialogScript.Window();
             ToolStripItem[] items = administratorWindow.DorverioMenu.DropDownItems.Cast<ToolStripItem>().ToArray();
             Assert.Equal(2, items.Length);
             ToolStripMenuItem pluginItem = (ToolStripMenuItem)items[0];
@@ -23,7 +23,7 @@ namespace DORVERIO.Internal.Tests
                 "Lock Job", "Unlock Job", "Process Word document", "Edit Variable Overrides" },
                 pluginItem.DropDownItems.Cast<ToolStripItem>().Select(item => item.Text.Replace("&", "")));
 
-            JobQuoteForm salesWindow = Program.CreateWindow(new[] { "--user", "sales" });
+            JobQuoteForm salesWindow = DialogScript.Window("--user", "sales");
             Assert.Equal(new[] { "Job prices…" }, salesWindow.DorverioMenu.DropDownItems.Cast<ToolStripItem>().Select(item => item.Text));
 
             // An administrator of a company that is not the root gets nothing either.

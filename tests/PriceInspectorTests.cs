@@ -14,7 +14,7 @@ namespace DORVERIO.Internal.Tests
     public class PriceInspectorTests
     {
         private const string Inspector = "Job prices layers inspector";
-        private readonly JobQuoteForm window = Program.CreateWindow(new string[0]);
+        private readonly JobQuoteForm window = Window();
 
         private Job Job
         {
