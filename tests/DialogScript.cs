@@ -147,11 +147,19 @@ namespace DORVERIO.Internal.Tests
         }
 
         /// <summary>
+        /// The file name box of Mono's open and save file dialogs.
+        /// </summary>
+        public static ComboBox FileNameBox(Form fileDialog)
+        {
+            return Find<ComboBox>(fileDialog, box => box.GetType() == typeof(ComboBox) && box.DropDownStyle == ComboBoxStyle.DropDown);
+        }
+
+        /// <summary>
         /// Types the path into an open or save file dialog and confirms it.
         /// </summary>
         public static void ChooseFile(Form fileDialog, string path)
         {
-            Find<ComboBox>(fileDialog, box => box.GetType() == typeof(ComboBox) && box.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+            FileNameBox(fileDialog).Text = path;
             Find<Button>(fileDialog, button => button.Text == "Open" || button.Text == "Save").PerformClick();
         }
 

@@ -63,7 +63,7 @@ namespace DORVERIO.Internal.Tests
                 .On("Open", form => ChooseFile(form, input))
                 .On("Save As", form =>
                 {
-                    proposedName = Find<ComboBox>(form, box => box.GetType() == typeof(ComboBox) && box.DropDownStyle == ComboBoxStyle.DropDown).Text;
+                    proposedName = FileNameBox(form).Text;
                     ChooseFile(form, output);
                 })
                 .Run(Click(window, "Process Word document")));

@@ -115,7 +115,7 @@ namespace DORVERIO.Internal.Tests
                 })
                 .On("Save", form =>
                 {
-                    proposedName = Find<ComboBox>(form, box => box.GetType() == typeof(ComboBox) && box.DropDownStyle == ComboBoxStyle.DropDown).Text;
+                    proposedName = FileNameBox(form).Text;
                     ChooseFile(form, Path.Combine(folder, proposedName));
                 })
                 .On("BOM sheet", form => form.Close())
