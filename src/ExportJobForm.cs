@@ -55,7 +55,6 @@ namespace DORVERIO.Internal
         public ExportType ExportType
         {
             get { return (ExportType)this.exportTypeComboBox.SelectedItem; }
-            set { this.exportTypeComboBox.SelectedItem = value; }
         }
 
         private void folderTextBox_TextChanged(object sender, EventArgs e)

@@ -64,9 +64,7 @@ namespace MBD.Forms
         {
             foreach (FileNode fileNode in fileNodes)
             {
-                TreeNode treeNode = treeNodes.Add(fileNode.Name);
-                treeNode.Tag = fileNode;
-                AddNodes(treeNode.Nodes, fileNode.Children);
+                AddNodes(treeNodes.Add(fileNode.Name).Nodes, fileNode.Children);
             }
         }
     }
