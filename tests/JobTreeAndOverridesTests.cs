@@ -91,7 +91,7 @@ namespace DORVERIO.Internal.Tests
                 grid.Rows[1].Cells[0].Value = "30";
                 Press(form, "Cancel");
             }).Run(Click(window, "Edit Variable Overrides"));
-            Assert.Equal(1, job.JobCompanyInfoCollection[dealer].JobCompanyVarOverrides.Count);
+            Assert.Single(job.JobCompanyInfoCollection[dealer].JobCompanyVarOverrides);
 
             new DialogScript().On("Variable Overrides", form =>
             {
