@@ -392,14 +392,14 @@ namespace DORVERIO.Internal
         {
             if (e.Button == MouseButtons.Right)
             {
-                if (e.Node != null && e.Node.Tag is FileNode)
+                FileNode fileNode = e.Node != null ? e.Node.Tag as FileNode : null;
+                if (fileNode != null && !fileNode.IsDirectory)
                 {
-                    FileNode fileNode = e.Node.Tag as FileNode;
-                    if (fileNode != null && !fileNode.IsDirectory)
-                    {
-                        this.treeView.ContextMenuStrip = this.fileNodeContextMenuStrip;
-                        this.showFileToolStripMenuItem.Enabled = fileNode.ContentsLoaded;
-                    }
+                    // The right-clicked node becomes the selected one, so that "Show File" opens
+                    // the file that the menu's state came from.
+                    this.treeView.SelectedNode = e.Node;
+                    this.treeView.ContextMenuStrip = this.fileNodeContextMenuStrip;
+                    this.showFileToolStripMenuItem.Enabled = fileNode.ContentsLoaded;
                 }
                 else
                 {

@@ -45,7 +45,9 @@ namespace DORVERIO.Internal.Tests
 
                     tree.SelectedNode = Child(job, "Customer: Dana Whitfield");
                     Assert.Same(tree.SelectedNode.Tag, Find<PropertyGrid>(form).SelectedObject);
-                    tree.SelectedNode = Child(designDirectory, "File BOM.OUT");
+                    // The file is right-clicked while the customer stays selected.
+                    typeof(TreeView).GetMethod("OnNodeMouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tree,
+                        new object[] { new TreeNodeMouseClickEventArgs(Child(designDirectory, "File BOM.OUT"), MouseButtons.Right, 1, 0, 0) });
                     ToolStripMenuItem showFile = (ToolStripMenuItem)typeof(JobTreeForm)
                         .GetField("showFileToolStripMenuItem", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
                     showFile.PerformClick();
