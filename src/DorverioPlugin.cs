@@ -152,8 +152,10 @@ namespace DORVERIO.Internal
                 return;
             }
 
-            JobPricesLayersForm jobPrices = new JobPricesLayersForm(jobPresentation, businessServer, jobSaver);
-            jobPrices.ShowDialog();
+            using (JobPricesLayersForm jobPrices = new JobPricesLayersForm(jobPresentation, businessServer, jobSaver))
+            {
+                jobPrices.ShowDialog();
+            }
         }
 
         private void showJobTreeInspectorMenuItem_Click(object sender, EventArgs e)
@@ -167,9 +169,10 @@ namespace DORVERIO.Internal
 
             });
            
-            JobTreeForm jobTree = new JobTreeForm(jobFullyLoaded);
-
-            jobTree.ShowDialog();
+            using (JobTreeForm jobTree = new JobTreeForm(jobFullyLoaded))
+            {
+                jobTree.ShowDialog();
+            }
         }
 
         private void showMbsFilesMenuItem_Click(object sender, EventArgs e)
@@ -237,6 +240,7 @@ namespace DORVERIO.Internal
             };
 
             progressBar.ShowDialog();
+            ((IDisposable)progressBar).Dispose();
 
             // jobFullyLoaded and rootDir are read only after this check, because they are
             // incomplete when the worker failed.
@@ -245,8 +249,10 @@ namespace DORVERIO.Internal
                 throw caughtException;
             }
 
-            FileBrowserForm browserForm = new FileBrowserForm(rootDir.Children, jobFullyLoaded.Revision, jobAccounting);
-            browserForm.ShowDialog();
+            using (FileBrowserForm browserForm = new FileBrowserForm(rootDir.Children, jobFullyLoaded.Revision, jobAccounting))
+            {
+                browserForm.ShowDialog();
+            }
         }
 
         private FileNode BuildBuildingFileNode(Job jobFullyLoaded, JobBuilding jobBuildingFullyLoaded)
@@ -415,37 +421,42 @@ namespace DORVERIO.Internal
                 string dxfLocation = RegistryUtil.GetRegistryValue("exportdxffolder", string.Empty);
 
                 FolderBrowserDialogEx fbDialog = new FolderBrowserDialogEx();
-                fbDialog.Description = "Select where you'd like to export the DXFs. A folder with the job number will be created.";
-                fbDialog.RootFolder = Environment.SpecialFolder.MyComputer;
-                fbDialog.ShowNewFolderButton = true;
-                fbDialog.ShowEditBox = true;
-                fbDialog.SelectedPath = dxfLocation;
-                fbDialog.ShowFullPathInEditBox = false;
-                DialogResult res = fbDialog.ShowDialog();
-                if (res == DialogResult.OK)
+                try
                 {
-                    dxfLocation = fbDialog.SelectedPath;
-
-                    // Files go into a subfolder named after the job number. CreateDirectory leaves
-                    // an existing folder as it is.
-                    string jobExportPath = System.IO.Path.Combine(dxfLocation, jobPresentation.Job.JobNumber);
-                    if (!System.IO.Directory.Exists(jobExportPath))
+                    fbDialog.Description = "Select where you'd like to export the DXFs. A folder with the job number will be created.";
+                    fbDialog.RootFolder = Environment.SpecialFolder.MyComputer;
+                    fbDialog.ShowNewFolderButton = true;
+                    fbDialog.ShowEditBox = true;
+                    fbDialog.SelectedPath = dxfLocation;
+                    fbDialog.ShowFullPathInEditBox = false;
+                    DialogResult res = fbDialog.ShowDialog();
+                    if (res == DialogResult.OK)
                     {
-                        System.IO.Directory.CreateDirectory(jobExportPath);
-                    }
+                        dxfLocation = fbDialog.SelectedPath;
 
-                    foreach (FileNode rootFile in dxfFiles)
-                    {
-                        rootFile.SaveToDirectory(jobExportPath);
-                    }
+                        // Files go into a subfolder named after the job number. CreateDirectory leaves
+                        // an existing folder as it is.
+                        string jobExportPath = System.IO.Path.Combine(dxfLocation, jobPresentation.Job.JobNumber);
+                        if (!System.IO.Directory.Exists(jobExportPath))
+                        {
+                            System.IO.Directory.CreateDirectory(jobExportPath);
+                        }
 
-                    // The parent folder, not the job subfolder, is remembered, and only after the
-                    // user confirms.
-                    RegistryUtil.StoreRegistryValue("exportdxffolder", dxfLocation);
+                        foreach (FileNode rootFile in dxfFiles)
+                        {
+                            rootFile.SaveToDirectory(jobExportPath);
+                        }
+
+                        // The parent folder, not the job subfolder, is remembered, and only after the
+                        // user confirms.
+                        RegistryUtil.StoreRegistryValue("exportdxffolder", dxfLocation);
+                    }
                 }
-
-                fbDialog.Dispose();
-                fbDialog = null;
+                finally
+                {
+                    fbDialog.Dispose();
+                    fbDialog = null;
+                }
             }
         }
 
@@ -485,6 +496,7 @@ namespace DORVERIO.Internal
             };
 
             progressBar.ShowDialog();
+            ((IDisposable)progressBar).Dispose();
 
             if (caughtException != null)
             {
@@ -554,107 +566,114 @@ namespace DORVERIO.Internal
             });
 
             ExportJobForm exportForm = new ExportJobForm();
-            exportForm.ExportList = exportList;
-            DialogResult res = exportForm.ShowDialog();
-
-            if (res == DialogResult.OK)
+            try
             {
-                string folderName       = exportForm.FolderName;
-                ExportType exportType   = exportForm.ExportType;
+                exportForm.ExportList = exportList;
+                DialogResult res = exportForm.ShowDialog();
 
-                // Export the job
-                string exportPath = null;
-
-                Exception exportException = null;
-
-                IProgressBar exportProgressBar = new ProgressBarForm("Exporting MBS files...");
-                BackgroundWorker exportWorker = new BackgroundWorker();
-
-                exportWorker.DoWork += delegate(object workerSender, DoWorkEventArgs workerArgs)
+                if (res == DialogResult.OK)
                 {
-                    try
+                    string folderName       = exportForm.FolderName;
+                    ExportType exportType   = exportForm.ExportType;
+
+                    // Export the job
+                    string exportPath = null;
+
+                    Exception exportException = null;
+
+                    IProgressBar exportProgressBar = new ProgressBarForm("Exporting MBS files...");
+                    BackgroundWorker exportWorker = new BackgroundWorker();
+
+                    exportWorker.DoWork += delegate(object workerSender, DoWorkEventArgs workerArgs)
                     {
-                        MultiBuildingMbsExportService mbsExportService = new MultiBuildingMbsExportService(jobPresentation);
+                        try
+                        {
+                            MultiBuildingMbsExportService mbsExportService = new MultiBuildingMbsExportService(jobPresentation);
 
-                        // Wired up here so the export can request a building's DES node if the
-                        // data store didn't persist one on save (MBS-37888).
-                        FileNode rootDesLoadNode = mbsExportService.ExportMultiBuildingJob(
-                            jobFullyLoaded, ClientDesLoadNodeFactory.Create(delegate(Guid jobBuildingId)
-                            {
-                                return businessServer.GenerateDesLoadFileNode(jobPresentation.SessionId, jobFullyLoaded.LogicalId, jobBuildingId);
-                            }));
+                            // Wired up here so the export can request a building's DES node if the
+                            // data store didn't persist one on save (MBS-37888).
+                            FileNode rootDesLoadNode = mbsExportService.ExportMultiBuildingJob(
+                                jobFullyLoaded, ClientDesLoadNodeFactory.Create(delegate(Guid jobBuildingId)
+                                {
+                                    return businessServer.GenerateDesLoadFileNode(jobPresentation.SessionId, jobFullyLoaded.LogicalId, jobBuildingId);
+                                }));
 
-                        // Files are renamed before they are saved, so BOM.OUT reaches disk as
-                        // BOM-ORG.OUT. The dictionary's comparer ignores case, so "bom.out"
-                        // matches too.
-                        rootDesLoadNode.RenameRecursively(renameFiles);
-                        rootDesLoadNode.SaveDirectoryNode(folderName);
+                            // Files are renamed before they are saved, so BOM.OUT reaches disk as
+                            // BOM-ORG.OUT. The dictionary's comparer ignores case, so "bom.out"
+                            // matches too.
+                            rootDesLoadNode.RenameRecursively(renameFiles);
+                            rootDesLoadNode.SaveDirectoryNode(folderName);
 
-                        // exportPath names the folder the export created under the chosen folder,
-                        // and it is recorded in the export history below.
-                        exportPath = System.IO.Path.Combine(folderName, rootDesLoadNode.Name);
-                    }
-                    catch (Exception ex)
+                            // exportPath names the folder the export created under the chosen folder,
+                            // and it is recorded in the export history below.
+                            exportPath = System.IO.Path.Combine(folderName, rootDesLoadNode.Name);
+                        }
+                        catch (Exception ex)
+                        {
+                            exportException = ex;
+                        }
+                    };
+
+                    exportWorker.RunWorkerCompleted += delegate(object completedSender, RunWorkerCompletedEventArgs completedArgs)
                     {
-                        exportException = ex;
+                        exportProgressBar.Finish(jobFullyLoaded);
+                    };
+
+                    exportProgressBar.Shown += delegate(object shownSender, EventArgs shownArgs)
+                    {
+                        exportWorker.RunWorkerAsync();
+                    };
+
+                    exportProgressBar.ShowDialog();
+                    ((IDisposable)exportProgressBar).Dispose();
+
+                    if (exportException != null)
+                    {
+                        throw exportException;
                     }
-                };
 
-                exportWorker.RunWorkerCompleted += delegate(object completedSender, RunWorkerCompletedEventArgs completedArgs)
-                {
-                    exportProgressBar.Finish(jobFullyLoaded);
-                };
+                    // Any export type other than Approvals or Proposals is recorded as "Detailing".
+                    string reportType = "Detailing";
+                    switch (exportType)
+                    {
+                        case ExportType.Approvals:
+                            reportType = "Approval Drawings";
+                            break;
+                        case ExportType.Proposals:
+                            reportType = "Proposals";
+                            break;
+                    }
 
-                exportProgressBar.Shown += delegate(object shownSender, EventArgs shownArgs)
-                {
-                    exportWorker.RunWorkerAsync();
-                };
+                    // Save off an export history as new job export
+                    JobExport jobExport = new JobExport
+                    {
+                        JobLogicalId = jobFullyLoaded.LogicalId,
+                        ExportDate = DateTime.UtcNow,
+                        Description = String.Format("Export MBS for {0}", reportType),
+                        ExportLocation = exportPath,
+                        ExporterName = user.FullName
+                    };
 
-                exportProgressBar.ShowDialog();
+                    SessionUtil.PerformServerCall(jobPresentation, businessServer, delegate
+                    {
+                        businessServer.SaveJobExport(jobPresentation.SessionId, jobExport);
+                    });
 
-                if (exportException != null)
-                {
-                    throw exportException;
-                }
-
-                // Any export type other than Approvals or Proposals is recorded as "Detailing".
-                string reportType = "Detailing";
-                switch (exportType)
-                {
-                    case ExportType.Approvals:
-                        reportType = "Approval Drawings";
-                        break;
-                    case ExportType.Proposals:
-                        reportType = "Proposals";
-                        break;
-                }
-
-                // Save off an export history as new job export
-                JobExport jobExport = new JobExport
-                {
-                    JobLogicalId = jobFullyLoaded.LogicalId,
-                    ExportDate = DateTime.UtcNow,
-                    Description = String.Format("Export MBS for {0}", reportType),
-                    ExportLocation = exportPath,
-                    ExporterName = user.FullName
-                };
-
-                SessionUtil.PerformServerCall(jobPresentation, businessServer, delegate
-                {
-                    businessServer.SaveJobExport(jobPresentation.SessionId, jobExport);
-                });
-
-                // Set the job to locked so the client may not modify it further.
-                if (!jobPresentation.Job.Locked)
-                {
-                    jobPresentation.Job.Locked = true;
-                    jobSaver.SaveJob(true);
+                    // Set the job to locked so the client may not modify it further.
+                    if (!jobPresentation.Job.Locked)
+                    {
+                        jobPresentation.Job.Locked = true;
+                        jobSaver.SaveJob(true);
+                    }
                 }
             }
-
-            // The form is disposed whether or not the user confirmed the export.
-            exportForm.Dispose();
-            exportForm = null;
+            finally
+            {
+                // The form is disposed whether or not the user confirmed the export, and also when
+                // the export failed.
+                exportForm.Dispose();
+                exportForm = null;
+            }
         }
 
         private void lockJobMenuItem_Click(object sender, EventArgs e)
@@ -766,8 +785,10 @@ namespace DORVERIO.Internal
         /// <param name="e"></param>
         private void variableOverridesMenuItem_Click(object sender, EventArgs e)
         {
-            VariableOverridesForm variableOverridesForm = new VariableOverridesForm(this.jobPresentation.Job);
-            variableOverridesForm.ShowDialog();
+            using (VariableOverridesForm variableOverridesForm = new VariableOverridesForm(this.jobPresentation.Job))
+            {
+                variableOverridesForm.ShowDialog();
+            }
 
             // Listeners are notified whatever way the dialog was closed, since overrides may have
             // been edited in it.

@@ -467,12 +467,14 @@ namespace DORVERIO.Internal
 		{
 			try
 			{
-				var rtfForm = new RichTextBoxForm("BOM sheet");
-				rtfForm.SaveToFileRequested += this.rtfForm_SaveToFileRequested;
-				
-				CreateBomSheet(rtfForm);
-				
-				rtfForm.ShowDialog();
+				using (var rtfForm = new RichTextBoxForm("BOM sheet"))
+				{
+					rtfForm.SaveToFileRequested += this.rtfForm_SaveToFileRequested;
+					
+					CreateBomSheet(rtfForm);
+					
+					rtfForm.ShowDialog();
+				}
 			}
 			catch (Exception ex)
 			{
@@ -489,30 +491,31 @@ namespace DORVERIO.Internal
 			decimal vendorJobMaterialsTotalCost = GetVendorJobMaterialsTotalCost(jobBaseCost, buildingBaseCost);
 			decimal insulationTotal = buildingBaseCost.GetInsulationTotal();
 
-			var bomSheetEditor = new BomSheetEditor(this.job,
+			using (var bomSheetEditor = new BomSheetEditor(this.job,
 				totalLayer.TotalWithDiscountAndShippingAndTax, vendorJobMaterialsTotalCost,
 				jobBaseCost.BuildingShipping, insulationTotal, jobBaseCost.InsulationShipping,
-				 buildingBaseCost.EngineeringFees, totalLayer.Tax);
-
-			DialogResult dialogResult = bomSheetEditor.ShowDialog();
-			if (dialogResult == DialogResult.OK)
+				 buildingBaseCost.EngineeringFees, totalLayer.Tax))
 			{
-				// An editor with all values empty removes the BOM sheet from the job instead of
-				// saving an empty one.
-				if (bomSheetEditor.HasNonEmptyValues)
+				DialogResult dialogResult = bomSheetEditor.ShowDialog();
+				if (dialogResult == DialogResult.OK)
 				{
-					if (this.job.BomSheet == null)
+					// An editor with all values empty removes the BOM sheet from the job instead of
+					// saving an empty one.
+					if (bomSheetEditor.HasNonEmptyValues)
 					{
-						this.job.BomSheet = new BomSheet();
+						if (this.job.BomSheet == null)
+						{
+							this.job.BomSheet = new BomSheet();
+						}
+						bomSheetEditor.DataSave(this.job.BomSheet);
 					}
-					bomSheetEditor.DataSave(this.job.BomSheet);
+					else
+					{
+						this.job.BomSheet = null;
+					}
+					// Saves only on OK; Cancel leaves the job and its BOM sheet unchanged.
+					this.jobSaver.SaveJob(true);
 				}
-				else
-				{
-					this.job.BomSheet = null;
-				}
-				// Saves only on OK; Cancel leaves the job and its BOM sheet unchanged.
-				this.jobSaver.SaveJob(true);
 			}
 		}
 
@@ -631,12 +634,14 @@ namespace DORVERIO.Internal
 		private void rtfForm_SaveToFileRequested(object sender, EventArgs e)
 		{
 			RichTextBoxForm rtfForm = (RichTextBoxForm)sender;
-			SaveFileDialog saveFileDialog = new SaveFileDialog();
-			// Example name: BomSheet_1234_2.rtf for job number 1234, revision 2.
-			saveFileDialog.FileName = "BomSheet_" + this.job.JobNumber + "_" + this.job.Revision + ".rtf";
-			if (saveFileDialog.ShowDialog() == DialogResult.OK)
+			using (SaveFileDialog saveFileDialog = new SaveFileDialog())
 			{
-				rtfForm.RichTextBox.SaveFile(saveFileDialog.FileName);
+				// Example name: BomSheet_1234_2.rtf for job number 1234, revision 2.
+				saveFileDialog.FileName = "BomSheet_" + this.job.JobNumber + "_" + this.job.Revision + ".rtf";
+				if (saveFileDialog.ShowDialog() == DialogResult.OK)
+				{
+					rtfForm.RichTextBox.SaveFile(saveFileDialog.FileName);
+				}
 			}
 		}
 
@@ -660,10 +665,12 @@ namespace DORVERIO.Internal
 
 		private void printToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			WebBrowserForm webBrowserForm = new WebBrowserForm();
-			webBrowserForm.Text = "Job prices";
-			webBrowserForm.WebBrowser.DocumentText = GetPricingHtml();
-			webBrowserForm.ShowDialog();
+			using (WebBrowserForm webBrowserForm = new WebBrowserForm())
+			{
+				webBrowserForm.Text = "Job prices";
+				webBrowserForm.WebBrowser.DocumentText = GetPricingHtml();
+				webBrowserForm.ShowDialog();
+			}
 		}
 
 		/// <summary>
