@@ -74,17 +74,17 @@ namespace DORVERIO.Internal
                 showJobTreeInspectorMenuItem.Click += new EventHandler(showJobTreeInspectorMenuItem_Click);
                 menuItem.DropDownItems.Add(showJobTreeInspectorMenuItem);
 
-                ToolStripItem showMbsFiles = new ToolStripMenuItem("Show &MBS files");
-                showMbsFiles.Click += showMbsFilesMenuItem_Click;
-                menuItem.DropDownItems.Add(showMbsFiles);
+                ToolStripItem showMbsFilesMenuItem = new ToolStripMenuItem("Show &MBS files");
+                showMbsFilesMenuItem.Click += showMbsFilesMenuItem_Click;
+                menuItem.DropDownItems.Add(showMbsFilesMenuItem);
 
-                ToolStripItem exportDxfFiles = new ToolStripMenuItem("&Export DXF");
-                exportDxfFiles.Click += dxfExportMenuItem_Click;
-                menuItem.DropDownItems.Add(exportDxfFiles);
+                ToolStripItem dxfExportMenuItem = new ToolStripMenuItem("&Export DXF");
+                dxfExportMenuItem.Click += dxfExportMenuItem_Click;
+                menuItem.DropDownItems.Add(dxfExportMenuItem);
 
-                ToolStripItem exportAllMbsFiles = new ToolStripMenuItem("Export MBS Files");
-                exportAllMbsFiles.Click += exportMbsFilesMenuItem_Click;
-                menuItem.DropDownItems.Add(exportAllMbsFiles);
+                ToolStripItem exportMbsFilesMenuItem = new ToolStripMenuItem("Export MBS Files");
+                exportMbsFilesMenuItem.Click += exportMbsFilesMenuItem_Click;
+                menuItem.DropDownItems.Add(exportMbsFilesMenuItem);
 
                 ToolStripItem lockMenuItem = new ToolStripMenuItem("&Lock Job");
                 lockMenuItem.Click += lockJobMenuItem_Click;
@@ -120,8 +120,6 @@ namespace DORVERIO.Internal
             }
         }
 
-        #region Non-public members
-
         /// <summary>
         /// Gets an array of menu items to add to the DORVERIO menu in the main
         /// Job quote form.  Normally, this will be empty.
@@ -135,6 +133,10 @@ namespace DORVERIO.Internal
             else
                 return new ToolStripItem[] { menuItem };
         }
+
+        #endregion
+
+        #region Non-public members
 
         /// <summary>
         /// Shows the price inspector
@@ -592,7 +594,7 @@ namespace DORVERIO.Internal
 
                             // Wired up here so the export can request a building's DES node if the
                             // data store didn't persist one on save (MBS-37888).
-                            FileNode rootDesLoadNode = mbsExportService.ExportMultiBuildingJob(
+                            FileNode exportRootNode = mbsExportService.ExportMultiBuildingJob(
                                 jobFullyLoaded, ClientDesLoadNodeFactory.Create(delegate(Guid jobBuildingId)
                                 {
                                     return businessServer.GenerateDesLoadFileNode(jobPresentation.SessionId, jobFullyLoaded.LogicalId, jobBuildingId);
@@ -601,12 +603,12 @@ namespace DORVERIO.Internal
                             // Files are renamed before they are saved, so BOM.OUT reaches disk as
                             // BOM-ORG.OUT. The dictionary's comparer ignores case, so "bom.out"
                             // matches too.
-                            rootDesLoadNode.RenameRecursively(renameFiles);
-                            rootDesLoadNode.SaveDirectoryNode(folderName);
+                            exportRootNode.RenameRecursively(renameFiles);
+                            exportRootNode.SaveDirectoryNode(folderName);
 
                             // exportPath names the folder the export created under the chosen folder,
                             // and it is recorded in the export history below.
-                            exportPath = System.IO.Path.Combine(folderName, rootDesLoadNode.Name);
+                            exportPath = System.IO.Path.Combine(folderName, exportRootNode.Name);
                         }
                         catch (Exception ex)
                         {
@@ -794,8 +796,6 @@ namespace DORVERIO.Internal
             // been edited in it.
             this.jobPresentation.Job.NotifyJobCompanyVarOverridesChanged();
         }
-
-        #endregion
 
         /// <summary>
         /// True when at least one of the job's buildings has generated MBS design files
