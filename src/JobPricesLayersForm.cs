@@ -108,10 +108,10 @@ namespace DORVERIO.Internal
 			for (int i = 0; i < this.jobPricesLayers.Count; i++)
 			{
 				JobMarkup jobMarkup = this.jobPricesLayers[i].JobMarkup;
-				bool isPricesLayer = jobMarkup != null;
+				bool isMarkupLayer = jobMarkup != null;
 				
 				// Insert a column with sub-totals.
-				if (!isPricesLayer && i > 0)
+				if (!isMarkupLayer && i > 0)
 				{
 					DataGridViewColumn totalColumn = CreateColumn();
 					totalColumn.HeaderText = "Sub total";
@@ -122,8 +122,8 @@ namespace DORVERIO.Internal
 
 				// Add the column for the jobPricesLayer or markup.
 				DataGridViewColumn column = CreateColumn();
-				column.HeaderText = string.Format("{0} ({1})", i + 1, isPricesLayer ? "markup" : "cost");
-				if (isPricesLayer)
+				column.HeaderText = string.Format("{0} ({1})", i + 1, isMarkupLayer ? "markup" : "cost");
+				if (isMarkupLayer)
 				{
 					column.DefaultCellStyle.BackColor = Color.FromArgb(220, 255, 220);
 				}
@@ -193,8 +193,8 @@ namespace DORVERIO.Internal
 				JobPrices jobPrices = this.jobPricesLayers[i];
 				BuildingPrices buildingPrices = this.pricesCrossSectionLayers[i];
 
-				bool isPricesLayer = jobPrices.JobMarkup != null;
-				if (!isPricesLayer && i > 0)
+				bool isMarkupLayer = jobPrices.JobMarkup != null;
+				if (!isMarkupLayer && i > 0)
 				{
 					// The sub-total is taken before this cost layer is added, so it covers every
 					// layer to its left.
@@ -349,34 +349,34 @@ namespace DORVERIO.Internal
 			this.complexDesignFeesRow.Cells[layerIndex].Value = buildingPrices.ComplexDesignFees;
 
 			// Calculate the percentages of the markup relative to the preceding cost columns.
-			int goingToColumnIndex = layerIndex - 1;
+			int lastPrecedingColumnIndex = layerIndex - 1;
 			if (isTotal)
 			{
 				// A total column compares only with column 0, the base cost.
-				goingToColumnIndex = 0;
+				lastPrecedingColumnIndex = 0;
 			}
 			
 			// Column 0 has nothing before it and gets no percentage tooltip.
-			if (goingToColumnIndex >= 0)
+			if (lastPrecedingColumnIndex >= 0)
 			{
 				foreach (DataGridViewRow dataGridViewRow in this.dataGridView.Rows)
 				{
 					DataGridViewCell cell = dataGridViewRow.Cells[layerIndex];
 					if (jobMarkup != null || isTotal)
 					{
-						decimal grayCost = 0;
-						for (int c = 0; c <= goingToColumnIndex; c++)
+						decimal precedingCost = 0;
+						for (int c = 0; c <= lastPrecedingColumnIndex; c++)
 						{
 							bool isTotalColumn = this.totalColumns.Contains(this.dataGridView.Columns[c]);
 							if (!isTotalColumn)
 							{
 								// Cells must already hold decimal values; this cast fails on an
 								// empty or non-decimal cell.
-								grayCost += (decimal)dataGridViewRow.Cells[c].Value;
+								precedingCost += (decimal)dataGridViewRow.Cells[c].Value;
 							}
 						}
 						// A zero cost base gives "? %" instead of dividing by zero.
-						if (grayCost != 0)
+						if (precedingCost != 0)
 						{
 							decimal markup;
 							if (isTotal)
@@ -384,7 +384,7 @@ namespace DORVERIO.Internal
 								// Example: Total 1,150.00 over a base cost of 1,000.00 gives 15.0
 								// %.
 								markup = (decimal)cell.Value -
-								         grayCost;
+								         precedingCost;
 							}
 							else
 							{
@@ -392,7 +392,7 @@ namespace DORVERIO.Internal
 								// gives 15.0 %.
 								markup = (decimal)cell.Value;
 							}
-							double markupFraction = (double)(markup / grayCost);
+							double markupFraction = (double)(markup / precedingCost);
 							double markupPercentage = 100 * markupFraction;
 							cell.ToolTipText = markupPercentage.ToString("0.0") + " %";
 						}
@@ -596,10 +596,9 @@ namespace DORVERIO.Internal
 		/// </summary>
 		private static decimal GetVendorJobMaterialsTotalCost(JobPrices jobBaseCost, BuildingPrices buildingBaseCost)
 		{
-			decimal result = buildingBaseCost.BuildingMaterialsTotal +
-							 jobBaseCost.Accessories +
-							 jobBaseCost.LineItems;
-			return result;
+			return buildingBaseCost.BuildingMaterialsTotal +
+				   jobBaseCost.Accessories +
+				   jobBaseCost.LineItems;
 		}
 
 		/// <summary>
@@ -609,7 +608,6 @@ namespace DORVERIO.Internal
 		/// </summary>
 		private JobPrices GetRootDealerJobPricesTotal()
 		{
-			JobPrices result;
 			int totalsIndex;
 			if (this.jobPricesLayers.Count == 3)
 			{
@@ -627,8 +625,7 @@ namespace DORVERIO.Internal
 			}
 
 			// Index into the per-layer subtotals, not into the grid columns.
-			result = this.jobPricesSubTotals[totalsIndex];
-			return result;
+			return this.jobPricesSubTotals[totalsIndex];
 		}
 
 		private void rtfForm_SaveToFileRequested(object sender, EventArgs e)
