@@ -89,8 +89,7 @@ namespace DORVERIO.Internal
 
             if (this.job.JobQuote != null)
             {
-                JobQuote jobQuote = this.job.JobQuote;
-                jobNode.Nodes.Add(CreateJobQuoteNode(jobQuote));
+                jobNode.Nodes.Add(CreateJobQuoteNode(this.job.JobQuote));
             }
 
             if (this.job.VendorJobQuoteDictionary.Count > 0)
@@ -115,10 +114,9 @@ namespace DORVERIO.Internal
                 jobBuildingNode.Tag = jobBuilding;
                 jobNode.Nodes.Add(jobBuildingNode);
 
-                BuildingPricesCollection buildingPricesLayers = jobBuilding.BuildingPricesLayers;
                 jobBuildingNode.Nodes.Add(CreateFileNode("Design directory", jobBuilding.DesignDirectory));
                 jobBuildingNode.Nodes.Add(CreateBuildingMaterialsNode(jobBuilding.BuildingMaterials));
-                jobBuildingNode.Nodes.Add(CreateBuildingPricesLayersNode(buildingPricesLayers));
+                jobBuildingNode.Nodes.Add(CreateBuildingPricesLayersNode(jobBuilding.BuildingPricesLayers));
 
                 if (jobBuilding.VendorBuildingPricesDictionary.Count > 0)
                 {
@@ -235,18 +233,18 @@ namespace DORVERIO.Internal
                 nodeText += infoText;
             }
 
-            TreeNode designDirectoryNode = new TreeNode(nodeText);
+            TreeNode fileTreeNode = new TreeNode(nodeText);
             // The Tag is what ExpandNode and the file-opening handlers test for, so it must stay
             // the FileNode itself.
-            designDirectoryNode.Tag = fileNode;
+            fileTreeNode.Tag = fileNode;
             if (fileNode != null && fileNode.IsDirectory)
             {
                 foreach (FileNode childNode in fileNode.Children)
                 {
-                    designDirectoryNode.Nodes.Add(this.CreateFileNode(string.Empty, childNode));
+                    fileTreeNode.Nodes.Add(this.CreateFileNode(string.Empty, childNode));
                 }
             }
-            return designDirectoryNode;
+            return fileTreeNode;
         }
 
         private static TreeNode CreateBuildingPricesLayersNode(BuildingPricesCollection buildingPricesLayers)
@@ -280,9 +278,9 @@ namespace DORVERIO.Internal
 
                 if (buildingPrices.BuildingOptionPrices != null)
                 {
-                    TreeNode buildingOptionPricesPrices = new TreeNode("Building options prices");
-                    buildingOptionPricesPrices.Tag = buildingPrices.BuildingOptionPrices;
-                    buildingPricesNode.Nodes.Add(buildingOptionPricesPrices);
+                    TreeNode buildingOptionPricesNode = new TreeNode("Building options prices");
+                    buildingOptionPricesNode.Tag = buildingPrices.BuildingOptionPrices;
+                    buildingPricesNode.Nodes.Add(buildingOptionPricesNode);
                 }
             }
 
