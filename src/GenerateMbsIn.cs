@@ -15,12 +15,11 @@ namespace DORVERIO.Internal
 	/// </summary>
 	public class GenerateMbsIn
 	{
-		public static FileNode GenerateFileNode(Job jobLoad)
+		public static FileNode GenerateFileNode(Job job)
 		{
 			// UTF8.GetBytes emits no byte order mark, so the first byte of the file is the first
 			// letterhead character.
-			var fileNode = new FileNode("MBS.IN", Encoding.UTF8.GetBytes(MbsInContents(jobLoad)) );
-			return fileNode;
+			return new FileNode("MBS.IN", Encoding.UTF8.GetBytes(MbsInContents(job)) );
 		}
 
 		/// <summary>
@@ -28,13 +27,13 @@ namespace DORVERIO.Internal
 		/// LF on Windows. Null values still take their line as an empty line, so the count never
 		/// changes.
 		/// </summary>
-		private static string MbsInContents (Job jobLoad)
+		private static string MbsInContents (Job job)
 		{
 			var result = new StringBuilder();
 
 			// Only the first building and, below, the first price layer are read; an empty list
 			// throws here before anything is written.
-			var bldg = jobLoad.Buildings[0].Building;
+			var bldg = job.Buildings[0].Building;
 			// The leading space is part of the J13 value. Each dimension goes through a fresh
 			// converter, because the unitConv getter creates a new provider on every access.
 			var dims = string.Format(" {0} x {1} x {2}",
@@ -44,38 +43,38 @@ namespace DORVERIO.Internal
 			// Only a null delivery address falls back to the site person's address. A non-null
 			// delivery address with empty parts is still used. This address feeds J8, J9, J36 and
 			// J66.
-			var address = jobLoad.JobData.DeliveryAddress == null ? jobLoad.SitePerson.Address : jobLoad.JobData.DeliveryAddress;
+			var address = job.JobData.DeliveryAddress == null ? job.SitePerson.Address : job.JobData.DeliveryAddress;
 			// A non-empty company name replaces the person's name on J4. J74 always writes the
 			// person's full name.
-			var customerName = jobLoad.Customer.FullName;
-			if (!string.IsNullOrEmpty(jobLoad.Customer.CompanyName))
-				customerName = jobLoad.Customer.CompanyName;
+			var customerName = job.Customer.FullName;
+			if (!string.IsNullOrEmpty(job.Customer.CompanyName))
+				customerName = job.Customer.CompanyName;
 			// Primary frame colour decides first. Gray or GrayPrimed gives 2 and Galvanized gives
 			// 3. Any other primary colour gives 4 with galvanized secondaries and 1 otherwise. The
 			// initial "1" is overwritten on every path.
-			var code = "1";
+			var frameColorCode = "1";
 			if (bldg.PrimaryFramesColor == FrameColor.Gray || bldg.PrimaryFramesColor == FrameColor.GrayPrimed)
-				code = "2";
+				frameColorCode = "2";
 			else if (bldg.PrimaryFramesColor == FrameColor.Galvanized)
-				code = "3";
+				frameColorCode = "3";
 			else {
 				if (bldg.SecondaryFramesColor == FrameColor.Galvanized)
-					code = "4";
+					frameColorCode = "4";
 				else
-					code = "1";
+					frameColorCode = "1";
 			}
 			// This depends only on the secondary colour, so the same colour can show in both
 			// codes. For example, a gray primary with galvanized secondaries writes 2 at J43 and 2
 			// at J150.
-			var otherCode = "1";
+			var secondaryFrameColorCode = "1";
 			if (bldg.SecondaryFramesColor == FrameColor.Galvanized)
-				otherCode = "2";
+				secondaryFrameColorCode = "2";
 			// A spacing of zero or less becomes 12. J92 formats it with two decimals, so 5 is
 			// written as 5.00 and the default as 12.00.
 			var purlinSpacing = bldg.PurlinSpacing > 0 ? bldg.PurlinSpacing : 12;
 			// Formatted with the current culture, like J92 and J204, so the decimal separator
 			// follows the machine's regional settings.
-			var buildingShipping = jobLoad.JobQuote.JobPricesLayers[0].BuildingShipping.ToString("0.00");
+			var buildingShipping = job.JobQuote.JobPricesLayers[0].BuildingShipping.ToString("0.00");
 			// Stays empty, so J88 is always an empty line.
 			var buildingPrice = "";
 
@@ -92,13 +91,13 @@ namespace DORVERIO.Internal
 			// Certification flags. Sealed sets J52, J58, J59 and J67 to 3. Signed sets the same
 			// fields except J52. Every other value sets only J69. J53, J54, J57 and J68 are
 			// written as 0 on every path.
-			if (jobLoad.DrawingCertification == DrawingCertification.SealedFromEngineer) {
+			if (job.DrawingCertification == DrawingCertification.SealedFromEngineer) {
 				field52 = "3";
 				field58 = "3";
 				field59 = "3";
 				field67 = "3";
 			}
-			else if (jobLoad.DrawingCertification == DrawingCertification.SignedFromEngineer) {
+			else if (job.DrawingCertification == DrawingCertification.SignedFromEngineer) {
 				field58 = "3";
 				field59 = "3";
 				field67 = "3";
@@ -112,12 +111,12 @@ namespace DORVERIO.Internal
 			writeLine(result, "100 Example Road"); // J2
 			writeLine(result, "Springfield Texas 75000"); // J3
 			writeLine(result, customerName); // J4
-			writeLine(result, jobLoad.Customer.Address.AddressLine1); // J5
-			writeLine(result, AddressCityLine(jobLoad.Customer.Address)); // J6
-			writeLine(result, jobLoad.ProjectName); // J7
+			writeLine(result, job.Customer.Address.AddressLine1); // J5
+			writeLine(result, AddressCityLine(job.Customer.Address)); // J6
+			writeLine(result, job.ProjectName); // J7
 			writeLine(result, address.AddressLine1); // J8
 			writeLine(result, AddressCityLine(address)); // J9
-			writeLine(result, jobLoad.JobNumber); // J10
+			writeLine(result, job.JobNumber); // J10
 			writeLine(result, "DES"); // J11
 			writeLine(result, "JJ/MM"); // J12
 			// Width, then length, then front-wall eave height, matching the order in the format
@@ -152,11 +151,11 @@ namespace DORVERIO.Internal
 			writeLine(result, address.County); // J36
 			writeLine(result, ""); // J37
 			writeLine(result, "5"); // J38
-			writeLine(result, jobLoad.Customer.Email); // J39
+			writeLine(result, job.Customer.Email); // J39
 			writeLine(result, "II"); // J40
 			writeLine(result, " "); // J41
-			writeLine(result, jobLoad.Customer.MobilePhone); // J42
-			writeLine(result, code); // J43
+			writeLine(result, job.Customer.MobilePhone); // J42
+			writeLine(result, frameColorCode); // J43
 			writeLine(result, " "); // J44
 			writeLine(result, "N"); // J45
 			writeLine(result, "N"); // J46
@@ -168,9 +167,9 @@ namespace DORVERIO.Internal
 			writeLine(result, field52); // J52
 			writeLine(result, field53); // J53
 			writeLine(result, field54); // J54
-			writeLine(result, jobLoad.Revision.ToString()); // J55
+			writeLine(result, job.Revision.ToString()); // J55
 			// J56 and J65 carry the same sales person's name.
-			writeLine(result, jobLoad.SalesPerson.FullName); // J56
+			writeLine(result, job.SalesPerson.FullName); // J56
 			writeLine(result, field57); // J57
 			writeLine(result, field58); // J58
 			writeLine(result, field59); // J59
@@ -179,7 +178,7 @@ namespace DORVERIO.Internal
 			writeLine(result, " "); // J62
 			writeLine(result, " "); // J63
 			writeLine(result, "N"); // J64
-			writeLine(result, jobLoad.SalesPerson.FullName); // J65
+			writeLine(result, job.SalesPerson.FullName); // J65
 			writeLine(result, address.Country); // J66
 			writeLine(result, field67); // J67
 			writeLine(result, field68); // J68
@@ -187,11 +186,11 @@ namespace DORVERIO.Internal
 			writeLine(result, "@"); // J70
 			// J71 and J72, and J100 and J101, repeat the customer address already given at J5 and
 			// J6.
-			writeLine(result, jobLoad.Customer.Address.AddressLine1); // J71
-			writeLine(result, AddressCityLine(jobLoad.Customer.Address)); // J72
-			writeLine(result, jobLoad.Customer.PhoneText); // J73
-			writeLine(result, jobLoad.Customer.FullName); // J74
-			writeLine(result, jobLoad.Customer.Fax); // J75
+			writeLine(result, job.Customer.Address.AddressLine1); // J71
+			writeLine(result, AddressCityLine(job.Customer.Address)); // J72
+			writeLine(result, job.Customer.PhoneText); // J73
+			writeLine(result, job.Customer.FullName); // J74
+			writeLine(result, job.Customer.Fax); // J75
 			writeLine(result, "30.00"); // J76
 			writeLine(result, buildingShipping); // J77
 			writeLine(result, " "); // J78
@@ -217,9 +216,9 @@ namespace DORVERIO.Internal
 			writeLine(result, " "); // J98
 			writeLine(result, " "); // J99
 			// J				K			L		M		N		O		P		Q		R		S		T		U		V		W
-			writeLine(result, jobLoad.Customer.Address.AddressLine1); // J100
-			writeLine(result, AddressCityLine(jobLoad.Customer.Address)); // J101
-			writeLine(result, jobLoad.SitePerson.Phone); // J102
+			writeLine(result, job.Customer.Address.AddressLine1); // J100
+			writeLine(result, AddressCityLine(job.Customer.Address)); // J101
+			writeLine(result, job.SitePerson.Phone); // J102
 			writeLine(result, " "); // J103
 			writeLine(result, " "); // J104
 			writeLine(result, " "); // J105
@@ -268,7 +267,7 @@ namespace DORVERIO.Internal
 			writeLine(result, " "); // J147
 			writeLine(result, " "); // J148
 			writeLine(result, " "); // J149
-			writeLine(result, otherCode); // J150
+			writeLine(result, secondaryFrameColorCode); // J150
 			writeLine(result, " "); // J151
 			writeLine(result, " "); // J152
 			writeLine(result, " "); // J153
