@@ -113,8 +113,7 @@ namespace DORVERIO.Internal
                         // copy overrides
                         foreach (JobVariableId varId in newOverrides.Keys)
                         {
-                            string varValue = newOverrides[varId];
-                            jci.JobCompanyVarOverrides[varId] = varValue;
+                            jci.JobCompanyVarOverrides[varId] = newOverrides[varId];
                         }
                     }
                 }
